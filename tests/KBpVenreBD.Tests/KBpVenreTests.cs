@@ -6,7 +6,10 @@ using Xunit;
 
 public class KBpVenreTests
 {
-    static readonly ServiceHost host = KBpVenreWCF.Program.Abrir(18090);
+    static KBpVenreTests()
+    {
+        KBpVenreWCF.Program.Abrir(18090);
+    }
 
     static KBpVenre Conectar(string usuario, int puerto = 18090)
     {

@@ -51,7 +51,7 @@ namespace KBpVenreBD
             catch (TimeoutException ex)
             {
                 InicializaServer();
-                var ret = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData); if (ret == null) { return DBNull.Value; } else { return ret; };
+                throw new COMException(ex.GetType().FullName + Message);
             }
             catch (Exception ex)
             {
@@ -467,14 +467,8 @@ namespace KBpVenreBD
             }
             catch (TimeoutException ex)
             {
-
                 InicializaServer();
-                object[] rt = (object[])pDataIN;
-                object[] paDataOUT;
-                int returnValue;
-                returnValue = com.EjecutarSQL(rt, out paDataOUT, out pStError);
-                pDataOUT = paDataOUT;
-                return returnValue;
+                throw new COMException(ex.GetType().FullName + "  " + Message);
             }
             catch (Exception ex)
             {

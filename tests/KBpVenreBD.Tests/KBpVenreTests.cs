@@ -113,6 +113,11 @@ public class KBpVenreTests
         Assert.Equal("r", kb.AS_GetRecords("Reconexion", -1, out registros, 0, "", ref parametros, ref owner));
         servidor.Close();
         servidor = KBpVenreWCF.Program.Abrir(18091);
+        Assert.Contains("TimeoutException", Assert.Throws<COMException>(() => kb.AS_ApplyUpdates("Reconexion", "s", -1, out errores, ref owner)).Message);
+        Assert.Equal(0, kb.EjecutarSQL(new object[] { "SELECT 1" }, out salida, out error));
+        servidor.Close();
+        servidor = KBpVenreWCF.Program.Abrir(18091);
+        Assert.Contains("TimeoutException", Assert.Throws<COMException>(() => kb.EjecutarSQL(new object[] { "SELECT 1" }, out salida, out error)).Message);
         Assert.Equal(0, kb.EjecutarSQL(new object[] { "SELECT 1" }, out salida, out error));
         Assert.Equal("Usuario o clave no validos",
             Assert.Throws<COMException>(() => rechazado.EjecutarSQL(new object[] { "SELECT 1" }, out salida, out error)).Message);

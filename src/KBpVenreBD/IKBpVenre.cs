@@ -6,7 +6,7 @@ namespace KBpVenreBD
     [ComVisible(true), Guid("8246C05A-B09B-40C6-8B67-CF98E26EA8F7")]
     public interface IKBpVenre
     {
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string pStServidor, string pStPuerto);
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
         int Generic(object pDataIN, out object pDataOUT);
         System.DateTime BuscarFechaServidor();

@@ -21,8 +21,7 @@ namespace KBpVenreBD
         private void InicializaServer()
         {
             Set_Appserver(g_servidor, g_puerto);
-            var x = ProgramLogin(g_data_in, out g_data_out, out g_Txterror);
-            if (x == 1)
+            if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
                 throw new COMException(g_Txterror);
         }
 
@@ -314,8 +313,7 @@ namespace KBpVenreBD
         {
             try
             {
-                var ret = com.BuscarFechaServidor();
-                return ret;
+                return com.BuscarFechaServidor();
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -392,9 +390,7 @@ namespace KBpVenreBD
             try
             {
                 object[] rt = (object[])pDataIN;
-                int returnValue;
-                returnValue = com.GenerarRMT(rt);
-                return returnValue;
+                return com.GenerarRMT(rt);
             }
             catch (System.ServiceModel.FaultException ex)
             {
